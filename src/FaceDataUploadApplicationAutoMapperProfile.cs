@@ -2,6 +2,7 @@ using System;
 using AutoMapper;
 using Zalvotia.Ics.Face.Records;
 using Zalvotia.Ics.Face.Records.Dtos;
+using Zalvotia.Ics.Face.Records.Etos;
 
 namespace Zalvotia.Ics.Face;
 
@@ -15,5 +16,7 @@ public class FaceDataUploadApplicationAutoMapperProfile : Profile
             .ForSourceMember(x => x.EmployeeAutoId, options => options.DoNotValidate())
             .ForMember(x => x.GroupId, options => options.Ignore())
             .ForSourceMember(x => x.IsStranger, options => options.DoNotValidate());
+        CreateMap<FaceRecord, FaceRecordDto>();
+        CreateMap<FaceRecord, FaceRecordEto>();
     }
 }

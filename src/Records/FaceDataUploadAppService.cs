@@ -17,7 +17,7 @@ namespace Zalvotia.Ics.Face.Records;
 /// group and person data, flags repeats and refreshes the latest-record caches before publishing an
 /// event.
 /// </summary>
-public class FaceDataUploadAppService : FaceAppService, IFaceDataUploadAppService
+public class FaceDataUploadAppService : Face.FaceDataUploadAppService, IFaceDataUploadAppService
 {
     private readonly IDistributedEventBus _distributedEventBus;
     private readonly IFaceRecordRepository _recordRepository;

@@ -1,0 +1,3 @@
+namespace Zalvotia.Ics.Face.Localization;
+
+public class FaceResource;

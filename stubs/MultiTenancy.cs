@@ -1,0 +1,18 @@
+// Stand-in for ABP's Volo.Abp.MultiTenancy: the current tenant of this async flow.
+using Volo.Abp.DependencyInjection;
+
+namespace Volo.Abp.MultiTenancy;
+
+public class CurrentTenant : ISingletonDependency
+{
+    private readonly AsyncLocal<Guid?> _id = new();
+
+    public Guid? Id => _id.Value;
+
+    public IDisposable Change(Guid? id)
+    {
+        var previous = _id.Value;
+        _id.Value = id;
+        return new DisposeAction(() => _id.Value = previous);
+    }
+}
