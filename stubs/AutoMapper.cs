@@ -12,7 +12,7 @@ public class AbpAutoMapperOptions
 {
     public Dictionary<Assembly, bool> Maps { get; } = [];
 
-    public void AddMaps<TModule>(bool validate = false) => Maps[typeof(TModule).Assembly] = validate;
+    public void AddMaps<TModule>(bool validate) => Maps[typeof(TModule).Assembly] = validate;
 }
 
 public class AbpAutoMapperModule : AbpModule
